@@ -1,0 +1,19 @@
+using Plugin.App.Models;
+using IikoServerClients.Models;
+
+namespace Plugin.App.Extensions
+{
+    public static class ConfigExtensions
+    {
+        /// <summary>
+        /// IikoDomen becomes Server; IikoPort may be null and is passed on as is.
+        /// </summary>
+        public static PosAuthenticateData GetPosAuthenticateData(this IConfig config) => new PosAuthenticateData()
+        {
+            Login = config.IikoLogin,
+            Password = config.IikoPassword,
+            Port = config.IikoPort,
+            Server = config.IikoDomen
+        };
+    }
+}

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Text;
 using Plugin.App.Models;
 using IikoServerClients.Models;
 
@@ -15,5 +17,15 @@ namespace Plugin.App.Extensions
             Port = config.IikoPort,
             Server = config.IikoDomen
         };
+
+        /// <summary>
+        /// Relative addresses are taken against SchoolApiBaseUrl; every request carries ApiToken.
+        /// </summary>
+        public static WebClient GetSchoolWebClient(this IConfig config)
+        {
+            var client = new WebClient { BaseAddress = config.SchoolApiBaseUrl, Encoding = Encoding.UTF8 };
+            client.Headers[HttpRequestHeader.Authorization] = "Bearer " + config.ApiToken;
+            return client;
+        }
     }
 }

@@ -56,10 +56,9 @@ namespace Plugin.App.Extensions
                 {
                     if (item is IOrderProductItem product)
                     {
-                        // Amount is truncated to an int, so 1.5 becomes 1.
                         var position = new OrderPosition
                         {
-                            Amount = (int)product.Amount,
+                            Amount = product.Amount,
                             Name = product.Product?.Name,
                             Id = product.Id,
                             Sum = product.ResultSum,

@@ -5,6 +5,7 @@ using System.Reactive.Linq;
 using Plugin.App.Extensions;
 using Plugin.App.Helpers;
 using Plugin.App.Models;
+using Polly;
 using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Exceptions;
@@ -29,12 +30,13 @@ namespace Plugin.App.Handlers.IikoNotifications
         private IDisposable subscription;
         internal OrderChangedHandler()
         {
-            // Throttle passes on only the last change after one quiet second, so a burst of edits,
-            // even across different orders, yields a single event for the final order.
+            // Each order is throttled on its own: only its last change after one quiet second is
+            // passed on, so a burst of edits yields a single event for each order.
             subscription = PluginContext
                                 .Notifications
                                 .OrderChanged
-                                .Throttle(TimeSpan.FromSeconds(1))
+                                .GroupBy(change => change.Entity.Id)
+                                .SelectMany(changes => changes.Throttle(TimeSpan.FromSeconds(1)))
                                 .Subscribe(OrderChangedHandle);
         }
 
@@ -73,11 +75,10 @@ namespace Plugin.App.Handlers.IikoNotifications
                 // left alone.
                 if (PluginContext.Operations.TryGetOrderExternalDataByKey(order, nameof(OrderExternalData)) != null)
                 {
-                    // The edit goes through the current order (Item1) with Item2 as the editing
-                    // session, not through the order passed in.
+                    // The edit goes through Item2, the editing session, on the order passed in.
                     PluginContext.Operations.TryEditCurrentOrder((value) =>
                     {
-                        value.Item2.DeleteOrderExternalData(nameof(OrderExternalData), value.Item1, PluginContext.Credentials);
+                        value.Item2.DeleteOrderExternalData(nameof(OrderExternalData), order, PluginContext.Credentials);
                     });
                 }
 
@@ -125,12 +126,12 @@ namespace Plugin.App.Handlers.IikoNotifications
                                     nameof(OrderExternalData),
                                     extChild.ToJson(),
                                     true,
-                                    value.Item1,
+                                    order,
                                     PluginContext.Credentials);
 
                                 PluginContext
                                     .Logger?
-                                    .Information("Add external data to order [{0}/{1}]: \r\n{2}", value.Item1.Number, value.Item1.Id,
+                                    .Information("Add external data to order [{0}/{1}]: \r\n{2}", order.Number, order.Id,
                                         extChild.ToJson());
 
                             });
@@ -166,7 +167,7 @@ namespace Plugin.App.Handlers.IikoNotifications
                     if (externalData != null)
                     {
                         var extData = externalData.GetObjectFromJson<OrderExternalData>();
-                        if (extChild.PreviousCardNumber == extData.PreviousCardNumber)
+                        if (extChild.PreviousCardNumber != extData.PreviousCardNumber)
                             AddOrderAdditionalData(order, extChild);
                     }
                     else

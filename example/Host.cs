@@ -9,6 +9,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Plugin;
+using Plugin.App.Extensions;
 using Plugin.App.Models;
 using Resto.Front.Api.Data.Orders;
 using Stubs;
@@ -34,7 +35,16 @@ namespace Example
             freePort.Stop();
 
             _server = new SchoolServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "school"), port, ApiToken);
-            new Config { SchoolApiBaseUrl = $"http://127.0.0.1:{port}/", ApiToken = ApiToken, EnableAdvancedLogging = true }.Save();
+            var config = new Config { SchoolApiBaseUrl = $"http://127.0.0.1:{port}/", ApiToken = ApiToken, EnableAdvancedLogging = true };
+            config.Save();
+
+            // The first request of a Mono run takes a second or more; made here, it leaves each wait
+            // only the plug-in's own handling to cover.
+            using (var client = config.GetSchoolWebClient())
+            {
+                client.DownloadString("children/1001");
+            }
+
             _plugin = new SchoolPlugin();
         }
 
@@ -100,7 +110,7 @@ namespace Example
 
         /// <summary>
         /// The plug-in handles each order's last change after one quiet second; the rest leaves room
-        /// for the first, slower request of a run.
+        /// for its handling, slower while a run's code is first loaded.
         /// </summary>
         private void Wait()
         {

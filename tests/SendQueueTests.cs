@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Caching;
+using System.Threading;
 using Example;
 using Plugin;
 using Plugin.App.Cache;
@@ -15,11 +16,24 @@ namespace Tests
 {
     public class SendQueueTests
     {
-        private static string NewFolder() => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private static string NewFolder() => Cleaned(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+
+        /// <summary>
+        /// FileCache cleans a folder it has not cleaned within the interval in the background; that
+        /// clean deletes an entry whose policy file is not written yet, and a Clear meanwhile does
+        /// nothing. A test uses the folder once the clean is over.
+        /// </summary>
+        private static string Cleaned(string folder)
+        {
+            var cacheManager = new FileCache(folder, false, TimeSpan.FromDays(2)).CacheManager;
+            SpinWait.SpinUntil(() => cacheManager.ReadSysValue("cache.lcd", out DateTime cleaned) && DateTime.Now - cleaned < TimeSpan.FromDays(2));
+            return folder;
+        }
 
         [Fact]
         public void ClosedOrder_QueuedOnceWithItsLines_FractionalAmountKept()
         {
+            Cleaned(Path.Combine(Config.Folder, "cache"));
             using (var host = new Host())
             {
                 host.Play("card 1001 item Борщ 1 120 item Хлеб 1 5 item Салат 1.5 80".Split(' '));
@@ -41,6 +55,7 @@ namespace Tests
         [Fact]
         public void OrderClosed_ThenAnotherChangedWithinASecond_StillQueued()
         {
+            Cleaned(Path.Combine(Config.Folder, "cache"));
             using (var host = new Host())
             {
                 host.Play("card 1001 item Чай 1 30 close change order card 1002 item Сок 1 40 change wait".Split(' '));
@@ -77,7 +92,7 @@ namespace Tests
             var second = new CacheBuilder().SetFolderPath(folder).SetRegionName("second").GetCache<OrderPosition>();
             first.Set("key", new OrderPosition { Name = "first" });
             second.Set("key", new OrderPosition { Name = "second" });
-            new FileCache(folder).Set("blank", " ", DateTimeOffset.Now.AddDays(1), "first");
+            new FileCache(folder, false, TimeSpan.FromDays(2)).Set("blank", " ", DateTimeOffset.Now.AddDays(1), "first");
 
             Assert.Equal("second", second.Get("key").Name);
             Assert.Equal(new[] { "key" }, first.GetAll().Keys);

@@ -140,7 +140,7 @@ namespace Plugin.App.Handlers.IikoNotifications
             }
             catch (Exception e)
             {
-                PluginContext.Logger?.Information(e, e.Message);
+                PluginContext.Logger?.Error(e, e.Message);
             }
 
         }
@@ -210,10 +210,6 @@ namespace Plugin.App.Handlers.IikoNotifications
                         return;
                     }
 
-                    // The id is recorded before building, so an order whose build throws or
-                    // returns null is never queued later.
-                    CompletedOrders.Add(order.Id);
-
                     var item = OrderBuilder.BuildOrder(order);
                     // A null build result is skipped without logging.
                     if (item != null)
@@ -221,6 +217,7 @@ namespace Plugin.App.Handlers.IikoNotifications
                         PluginContext
                             .OrdersSendQueue
                             .Enqueue(item);
+                        CompletedOrders.Add(order.Id);
                     }
                 }
             }

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-        namespace Plugin.App.Cache
-        {
+namespace Plugin.App.Cache
+{
     /// <summary>
     /// Key operations act only within RegionName; values are reference types, and a missing key
     /// yields null.
@@ -50,13 +50,11 @@ using System.Collections.Generic;
         /// </summary>
         IEnumerable<string> GetKeys();
 
-
         /// <summary>
         /// Removes the element from the cache using the key.
         /// </summary>
         /// <param name="key">The key used to reference the entry</param>
         void Remove(string key);
-
 
         /// <summary>
         /// Stores the value in the cache under the key.

@@ -28,21 +28,21 @@ namespace Plugin.App.Extensions
         /// <summary>
         /// True when index is below Length, e.g. length 3: index 2 gives true, 3 gives false.
         /// </summary>
-        public static bool TryIsIndexValid(this object Array, int index)
+        public static bool TryIsIndexValid(this object source, int index)
         {
             try
             {
-                if (Array == null)
+                if (source == null)
                 {
                     return false;
                 }
                 // Any non-array, including a List, returns false.
-                if (Array.GetType().BaseType != typeof(Array))
+                if (source.GetType().BaseType != typeof(Array))
                 {
                     return false;
                 }
 
-                return (((Array)Array)?.Length ?? index) > index;
+                return ((Array)source).Length > index;
             }
             catch (Exception e)
             {

@@ -10,7 +10,6 @@ using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Exceptions;
 using Resto.Front.Api.Extensions;
-using OrderStatus = Resto.Front.Api.Data.Orders.OrderStatus;
 
 namespace Plugin.App.Handlers.IikoNotifications
 {
@@ -75,10 +74,10 @@ namespace Plugin.App.Handlers.IikoNotifications
                 // left alone.
                 if (PluginContext.Operations.TryGetOrderExternalDataByKey(order, nameof(OrderExternalData)) != null)
                 {
-                    // The edit goes through Item2, the editing session, on the order passed in.
+                    // The edit goes through the editing session (os), on the order passed in.
                     PluginContext.Operations.TryEditCurrentOrder((value) =>
                     {
-                        value.Item2.DeleteOrderExternalData(nameof(OrderExternalData), order, PluginContext.Credentials);
+                        value.os.DeleteOrderExternalData(nameof(OrderExternalData), order, PluginContext.Credentials);
                     });
                 }
 
@@ -95,7 +94,7 @@ namespace Plugin.App.Handlers.IikoNotifications
             {
                 // Up to 100 tries one second apart, about 100 s, blocking this thread; after the
                 // last failure the outer catch only logs it.
-                Polly.Policy
+                Policy
                     .Handle<Exception>()
                     .WaitAndRetry(100, _ => TimeSpan.FromSeconds(1))
                     .Execute(() =>
@@ -122,7 +121,7 @@ namespace Plugin.App.Handlers.IikoNotifications
                             // through the current-order edit instead.
                             PluginContext.Operations.TryEditCurrentOrder((value) =>
                             {
-                                value.Item2.AddOrderExternalData(
+                                value.os.AddOrderExternalData(
                                     nameof(OrderExternalData),
                                     extChild.ToJson(),
                                     true,
